@@ -29,9 +29,8 @@ namespace Mark.Web.UI
         {
             get
             {
-                // Reusable yet stores per-request state in a field, so concurrent requests on one
-                // instance would share replacements.
-                return true;
+                // Not reusable: ProcessRequest keeps per-request state in a field.
+                return false;
             }
         }
 

@@ -7,6 +7,7 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Globalization;
 using System.Threading;
+using Toolkit;
 using Toolkit.Web.UI.WebControls;
 
 namespace Mark.Web.UI.WebControls
@@ -75,13 +76,11 @@ namespace Mark.Web.UI.WebControls
                 if (dt == DateTime.MinValue)
                     DateTime.TryParse(value, _CultureInfo, DateTimeStyles.AllowWhiteSpaces, out dt);
 
-                // Unparseable or empty input clears only base.Text. The DateTime in view state
-                // keeps its previous value.
+                // Unparseable or empty input leaves no value: DateTime goes back to MinValue.
+                DateTime = dt;
+
                 if (dt != DateTime.MinValue)
-                {
-                    DateTime = dt;
                     base.Text = dt.ToString(Format, _CultureInfo);
-                }
                 else
                     base.Text = string.Empty;
             }
@@ -744,7 +743,7 @@ namespace Mark.Web.UI.WebControls
             if (OKButtonText != DefaultOKButtonText)
                 Utilities.AppendJavascriptObjectLine(json, "okButtonText", OKButtonText, true);
 
-            if (OKButtonText != DefaultCancelButtonText)
+            if (CancelButtonText != DefaultCancelButtonText)
                 Utilities.AppendJavascriptObjectLine(json, "cancelButtonText", CancelButtonText, true);
 
             if (NoCurrentValueText != DefaultNoCurrentValueText)
