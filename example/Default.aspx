@@ -3,8 +3,8 @@
 <script runat="server">
     protected void Page_Load(object sender, EventArgs e)
     {
-        DatePicker.MinimumDate = DateTime.Today.AddDays(-30);
-        DatePicker.MaximumDate = DateTime.Today.AddDays(30);
+        DatePicker.MinimumDate = DateTime.Today.AddMonths(-1);
+        DatePicker.MaximumDate = DateTime.Today.AddMonths(1);
 
         if (IsPostBack)
             Values.Text = String.Join("; ", new[] { DatePicker, DateAndTimePicker, TimePicker }.Select(picker =>
@@ -14,11 +14,12 @@
 <!DOCTYPE html>
 <html>
 <head runat="server">
+    <meta charset="utf-8" />
     <title>Toolkit DateTimePicker example</title>
 </head>
 <body>
     <form runat="server">
-        <p>Date (within 30 days of today): <tk:DateTimePicker ID="DatePicker" runat="server" ShowClearButton="true" /></p>
+        <p>Date (within a month of today): <tk:DateTimePicker ID="DatePicker" runat="server" ShowClearButton="true" /></p>
         <p>Date and time: <tk:DateTimePicker ID="DateAndTimePicker" runat="server" ShowTimePicker="true" UseImageButtons="true" ShowClearButton="true" /></p>
         <p>Time: <tk:DateTimePicker ID="TimePicker" runat="server" ShowDatePicker="false" ShowTimePicker="true" /></p>
         <p><asp:Button ID="Submit" runat="server" Text="Submit" /></p>
