@@ -84,22 +84,23 @@ namespace Toolkit.Tests
             Assert.Equal(Web.UI.WebControls.DateTimePickerResources.NoPickersExceptionMessage, result[0]);
         }
 
-        public static readonly TheoryData<Action<DateTimePicker>, string, string> Posts = new TheoryData<Action<DateTimePicker>, string, string>
+        public static readonly TheoryData<Action<DateTimePicker>, string, string, string> Posts = new TheoryData<Action<DateTimePicker>, string, string, string>
         {
-            { p => { }, "Sunday, March 15, 2026", "2026-03-15T00:00:00" },
-            { p => p.ShowTimePicker = true, "Sunday, March 15, 2026 1:30:45 PM", "2026-03-15T13:30:45" },
-            { p => { }, "2026-03-15", "2026-03-15T00:00:00" },
-            { p => { p.ShowDatePicker = false; p.ShowTimePicker = true; }, "1:30 PM", "T13:30:00" },
+            { p => { }, "Sunday, March 15, 2026", "2026-03-15T00:00:00", "Sunday, March 15, 2026" },
+            { p => p.ShowTimePicker = true, "Sunday, March 15, 2026 1:30:45 PM", "2026-03-15T13:30:45", "Sunday, March 15, 2026 1:30:45 PM" },
+            { p => { p.ShowDatePicker = false; p.ShowTimePicker = true; }, "1:30 PM", DateTime.Today.ToString("yyyy-MM-dd") + "T13:30:00", "1:30 PM" },
+            // Text not in the Format falls back on the culture's parse, and is written back in the Format.
+            { p => { }, "2026-03-15", "2026-03-15T00:00:00", "Sunday, March 15, 2026" },
         };
 
         [Theory]
         [MemberData(nameof(Posts))]
-        public void PostedTextIsReadBackInTheFormat(Action<DateTimePicker> setUp, string posted, string expected)
+        public void PostedTextIsReadBackInTheFormat(Action<DateTimePicker> setUp, string posted, string expected, string shown)
         {
             var result = Host.Run(setUp, posted);
 
-            Assert.EndsWith(expected, result[1]);
-            Assert.Contains("value=\"" + posted.Replace("2026-03-15", "Sunday, March 15, 2026") + "\"", result[0]);
+            Assert.Equal(expected, result[1]);
+            Assert.Contains("value=\"" + shown + "\"", result[0]);
         }
 
         [Fact]
