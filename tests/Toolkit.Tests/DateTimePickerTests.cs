@@ -22,6 +22,9 @@ namespace Toolkit.Tests
             Assert.Contains("src=\"JavascriptDateTimeFormat.axd?en-US\"", html);
             Assert.Equal(2, Regex.Matches(html, "src=\"/WebResource.axd").Count);
             Assert.Contains("DateTimePicker.initialise();", html);
+
+            // Text set in markup comes before OnInit.
+            Assert.Contains("value=\"Sunday, March 15, 2026\"", Host.Run(p => p.Text = "2026-03-15")[0]);
         }
 
         [Fact]

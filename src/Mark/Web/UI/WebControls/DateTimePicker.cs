@@ -23,8 +23,8 @@ namespace Mark.Web.UI.WebControls
         internal const string DefaultNoCurrentValueText = "No current value";
 
         /// <summary>
-        /// Set by the Culture setter, or in OnInit from the thread's UI culture. Text, Format and
-        /// FirstDayOfWeek read it, so they need one of those two to have run first.
+        /// Set by the Culture setter, or from the thread's UI culture in OnInit or in the Text
+        /// setter (markup sets Text before OnInit). Text, Format and FirstDayOfWeek read it.
         /// </summary>
         private CultureInfo _CultureInfo;
 
@@ -66,6 +66,9 @@ namespace Mark.Web.UI.WebControls
 
             set
             {
+                if (_CultureInfo == null)
+                    _CultureInfo = Thread.CurrentThread.CurrentUICulture;
+
                 DateTime dt = DateTime.MinValue;
                 // The exact parse with Format comes first, so text this control wrote itself
                 // round-trips even for patterns the general parser reads differently.
