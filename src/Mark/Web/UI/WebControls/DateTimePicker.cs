@@ -345,7 +345,7 @@ namespace Mark.Web.UI.WebControls
                 var sbt = ViewState["SelectButtonText"] as string;
                 // Null means unset and falls back to the resource text. An empty string is kept as
                 // set and gives a blank button.
-                return sbt == null ? Toolkit.Web.UI.WebControls.DateTimePickerResources.SelectButtonText : sbt;
+                return sbt == null ? DateTimePickerResources.SelectButtonText : sbt;
             }
             set
             {
@@ -358,7 +358,7 @@ namespace Mark.Web.UI.WebControls
             get
             {
                 var cbt = ViewState["ClearButtonText"] as string;
-                return cbt == null ? Toolkit.Web.UI.WebControls.DateTimePickerResources.ClearButtonText : cbt;
+                return cbt == null ? DateTimePickerResources.ClearButtonText : cbt;
             }
             set
             {
@@ -576,7 +576,7 @@ namespace Mark.Web.UI.WebControls
                 // thread's UI culture.
                 if (value.Clean() == null)
                 {
-                    _CultureInfo = System.Threading.Thread.CurrentThread.CurrentUICulture;
+                    _CultureInfo = Thread.CurrentThread.CurrentUICulture;
                     return;
                 }
 
@@ -614,7 +614,7 @@ namespace Mark.Web.UI.WebControls
         {
             // Fails the request rather than render a picker with nothing to pick.
             if (!ShowDatePicker && !ShowTimePicker)
-                throw new InvalidOperationException(Toolkit.Web.UI.WebControls.DateTimePickerResources.NoPickersExceptionMessage);
+                throw new InvalidOperationException(DateTimePickerResources.NoPickersExceptionMessage);
 
             var type = typeof(DateTimePicker);
 
