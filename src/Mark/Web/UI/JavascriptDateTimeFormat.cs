@@ -148,7 +148,7 @@ namespace Mark.Web.UI
 
             // Escapes only double quotes, for values placed in double-quoted JS strings.
             // Backslashes and newlines pass through unchanged.
-            return value.Replace("\"", @"\" + @"""");
+            return value.Replace("\"", "\\\"");
         }
 
         #endregion Methods
