@@ -572,8 +572,8 @@ namespace Mark.Web.UI.WebControls
             }
             set
             {
-                // Clean is an extension defined elsewhere. A null result here falls back to the
-                // thread's UI culture.
+                // Clean gives null for null or blank text, which falls back to the thread's UI
+                // culture.
                 if (value.Clean() == null)
                 {
                     _CultureInfo = Thread.CurrentThread.CurrentUICulture;
